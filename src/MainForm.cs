@@ -823,6 +823,7 @@ namespace CalteNo
                         break;
                     case 1:
                         sp.Close();
+                        bConnectState = false;
                         btnConnect.Text = GetMsg("String3");
                         break;
                     default:
