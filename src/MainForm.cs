@@ -18,7 +18,7 @@ namespace CalteNo
 {
     public class MainForm : Form
     {
-        private static string url = "ws://203.0.113.10:8001";
+        private static string url = Environment.GetEnvironmentVariable("CALTENO_SERVER_URL") ?? "ws://203.0.113.10:8001";
         public Thread tcpWorkThread;
         public Thread udpWorkThread;
         public Thread commWorkThread;
