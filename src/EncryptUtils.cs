@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Security.Cryptography;
 using System.Text;
 
@@ -7,30 +6,18 @@ namespace CalteNo
 {
     public class EncryptUtils
     {
-        // DES, CBC, PKCS7, the 8-byte key also as IV; cipher text as Base64
+        // DES in CBC with PKCS7 (the provider's defaults), the 8-byte key also as IV; cipher text as Base64
         public static string myDesEncrypt(byte[] data, byte[] key)
         {
-            DESCryptoServiceProvider des = new DESCryptoServiceProvider();
-            des.Mode = CipherMode.CBC;
-            des.Padding = PaddingMode.PKCS7;
-            MemoryStream ms = new MemoryStream();
-            CryptoStream cs = new CryptoStream(ms, des.CreateEncryptor(key, key), CryptoStreamMode.Write);
-            cs.Write(data, 0, data.Length);
-            cs.FlushFinalBlock();
-            return Convert.ToBase64String(ms.ToArray());
+            ICryptoTransform encryptor = new DESCryptoServiceProvider().CreateEncryptor(key, key);
+            return Convert.ToBase64String(encryptor.TransformFinalBlock(data, 0, data.Length));
         }
 
         public static string myDesDecrypt(string text, byte[] key)
         {
             byte[] data = Convert.FromBase64String(text);
-            DESCryptoServiceProvider des = new DESCryptoServiceProvider();
-            des.Mode = CipherMode.CBC;
-            des.Padding = PaddingMode.PKCS7;
-            MemoryStream ms = new MemoryStream();
-            CryptoStream cs = new CryptoStream(ms, des.CreateDecryptor(key, key), CryptoStreamMode.Write);
-            cs.Write(data, 0, data.Length);
-            cs.FlushFinalBlock();
-            return Encoding.Default.GetString(ms.ToArray());
+            ICryptoTransform decryptor = new DESCryptoServiceProvider().CreateDecryptor(key, key);
+            return Encoding.Default.GetString(decryptor.TransformFinalBlock(data, 0, data.Length));
         }
     }
 }
