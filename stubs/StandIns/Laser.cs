@@ -114,10 +114,10 @@ namespace StandIns
                 return null;
             }
             byte[] data;
-            DateTime now = DateTime.Now;
             switch (recByts[6])
             {
                 case 0x38:
+                    DateTime now = DateTime.Now;
                     data = new byte[] { (byte)(now.Year - 2000), (byte)now.Month, (byte)now.Day, (byte)now.Hour, (byte)now.Minute, (byte)now.Second };
                     break;
                 case 0x43:
