@@ -481,6 +481,10 @@ namespace CalteNo
                                 }
                                 ReadData(tempBytes);
                             }
+                            else
+                            {
+                                bConnectState = false;
+                            }
                         }
                         else
                         {
@@ -622,6 +626,7 @@ namespace CalteNo
         {
             byte[] Byts = Encoding.UTF7.GetBytes(GetSendComm((ushort)iAddressPara, (byte)ReadLaserSN, null, 0));
             bReadLaserSN = false;
+            sLaserSN = null;
             return Byts;
         }
 
@@ -639,6 +644,14 @@ namespace CalteNo
                             return;
                         }
                         sIpAddress = ip.ToString();
+                        if (tcpClient != null)
+                        {
+                            tcpClient.Close();
+                        }
+                        while (bConnectState == true && commType == COMM_TYPE.COMM_TCP)//等接收线程放开旧连接
+                        {
+                            Thread.Sleep(10);
+                        }
                         tcpClient = new TcpClient();
                         try
                         {
@@ -696,6 +709,10 @@ namespace CalteNo
                         }
                         else
                         {
+                            if (udpClient != null)
+                            {
+                                udpClient.Close();
+                            }
                             udpClient = new UdpClient();
                             IPEndPoint ep = new IPEndPoint(IPAddress.Parse(sIpAddress), iUdpPort);
                             commType = COMM_TYPE.COMM_UDP;
@@ -802,6 +819,8 @@ namespace CalteNo
                             catch
                             {
                                 bConnectState = false;
+                                sp.Close();
+                                btnConnect.Text = GetMsg("String3");
                             }
                         }
 
@@ -813,6 +832,7 @@ namespace CalteNo
                         break;
 
                 }
+                pbCode.Image = null;
                 CreateQRCode(sLaserSN, "Byte", 5, 0, "H");
             }
             else if (btnConnect.Text == GetMsg("String7"))
@@ -997,9 +1017,8 @@ namespace CalteNo
             {
                 sLanguage = "简体中文";
 
-                cbxConnectType.Items.Clear();
-                cbxConnectType.Items.Add("网口");
-                cbxConnectType.Items.Add("串口");
+                cbxConnectType.Items[0] = "网口";
+                cbxConnectType.Items[1] = "串口";
 
                 lblTitleLanguage.Text = "语言";
                 lblTitleLaserInfo.Text = "激光器信息";
@@ -1046,9 +1065,8 @@ namespace CalteNo
             {
                 sLanguage = "English";
 
-                cbxConnectType.Items.Clear();
-                cbxConnectType.Items.Add("Network");
-                cbxConnectType.Items.Add("Serial port");
+                cbxConnectType.Items[0] = "Network";
+                cbxConnectType.Items[1] = "Serial port";
 
                 lblTitleLanguage.Text = "Language";
                 lblTitleLaserInfo.Text = "Laser Information";
@@ -1865,9 +1883,10 @@ namespace CalteNo
             try
             {
                 Image img = encoder.Encode(QRString, Encoding.UTF8);
-                System.IO.FileStream fs = new System.IO.FileStream(filePath, System.IO.FileMode.OpenOrCreate, System.IO.FileAccess.Write);
-                img.Save(fs, ImageFormat.Jpeg);
-                fs.Close();
+                using (System.IO.FileStream fs = new System.IO.FileStream(filePath, System.IO.FileMode.Create, System.IO.FileAccess.Write))
+                {
+                    img.Save(fs, ImageFormat.Jpeg);
+                }
 
                 if (hasLogo)
                 {

@@ -36,6 +36,8 @@ namespace CalteNo.Tests
         {
             MainForm form = ConnectByNetwork();
             AssertLaserShown(form, "TCP", "8099");
+            FormHelper.Field<Button>(form, "btnConnect").PerformClick();
+            AssertLaserShown(form, "TCP", "8099");
             form.Close();
 
             form = FormHelper.Open();
@@ -66,12 +68,13 @@ namespace CalteNo.Tests
             AssertLaserShown(form, "串口", port);
             Assert.Equal("断开", btnConnect.Text);
 
+            FormHelper.Field<RadioButton>(form, "rbtEnglish").Checked = true;
             btnConnect.PerformClick();
             Assert.False(form.sp.IsOpen);
             Assert.False(form.bConnectState);
             Assert.Equal("", FormHelper.Field<Label>(form, "lblConnectState").Text);
             Assert.Null(FormHelper.Field<PictureBox>(form, "pbCode").Image);
-            Assert.Equal("连接", btnConnect.Text);
+            Assert.Equal("Connect", btnConnect.Text);
             form.Close();
         }
 
