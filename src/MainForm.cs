@@ -675,7 +675,7 @@ namespace CalteNo
 
 
                             lblConnectState.Text = GetMsg("String5");
-                            lblConnectPort.Text = "8099";
+                            lblConnectPort.Text = iTcpPort.ToString();
                             lblConnectType.Text = "TCP";
                             for (int i = 0; i < 10; i++)
                             {
@@ -726,7 +726,7 @@ namespace CalteNo
 
 
                             lblConnectState.Text = GetMsg("String5");
-                            lblConnectPort.Text = "8098";
+                            lblConnectPort.Text = iUdpPort.ToString();
                             lblConnectType.Text = "UDP";
                             for (int i = 0; i < 10; i++)
                             {
