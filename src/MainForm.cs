@@ -229,7 +229,7 @@ namespace CalteNo
             data[i++] = 0x68;
             data[i++] = (byte)(id >> 8);
             data[i++] = (byte)(id);
-            data[i++] = (byte)Cmd;
+            data[i++] = Cmd;
             data[i++] = 0x00;    //包序号 
             data[i++] = (byte)(SendLen >> 8);
             data[i++] = (byte)(SendLen);
@@ -474,7 +474,7 @@ namespace CalteNo
                             int recLen = tcpClient.Client.Receive(recBytes);
                             if (recLen != 0)
                             {
-                                byte[] tempBytes = new byte[recLen]; ;
+                                byte[] tempBytes = new byte[recLen];
                                 for (int i = 0; i < recLen; i++)
                                 {
                                     tempBytes[i] = recBytes[i];
@@ -612,7 +612,7 @@ namespace CalteNo
         }
         public byte[] Byts_ReadLaserLockDate()
         {
-            byte[] Byts = Encoding.UTF7.GetBytes(GetSendComm((ushort)iAddressPara, (byte)(ReadLaserLockDate), null, 0));
+            byte[] Byts = Encoding.UTF7.GetBytes(GetSendComm((ushort)iAddressPara, (byte)ReadLaserLockDate, null, 0));
             bReadLaserLockDate = false;
             return Byts;
         }
@@ -940,7 +940,7 @@ namespace CalteNo
                 Thread.Sleep(1000);
 
                 byte[] sBytes = BitConverter.GetBytes(Convert.ToInt32(sLaserSN));
-                string code = sBytes[3].ToString("X2").PadLeft(2, '0') + sBytes[2].ToString("X2").PadLeft(2, '0') + sBytes[1].ToString("X2").PadLeft(2, '0') + sBytes[0].ToString("X2").PadLeft(2, '0');
+                string code = sBytes[3].ToString("X2") + sBytes[2].ToString("X2") + sBytes[1].ToString("X2") + sBytes[0].ToString("X2");
 
                 string sk = "YOUR_KEY";
 
