@@ -55,9 +55,9 @@ namespace CalteNo
         public int ReadLaserLockDate = 0x43;
         public int RecReadLaserLockDate = 0xC3;
         public bool bReadLaserLockDate = false;
-        public int SetLaserEncrypthin = 0x44;
-        public int RecSetLaserEncrypthin = 0xC4;
-        public bool bSetLaserEncrypthin = false;
+        public int SetLaserEncryption = 0x44;
+        public int RecSetLaserEncryption = 0xC4;
+        public bool bSetLaserEncryption = false;
         public int ReadLaserSN = 0x45;
         public int RecReadLaserSN = 0xC5;
         public bool bReadLaserSN = false;
@@ -426,14 +426,14 @@ namespace CalteNo
                             bReadLaserLockDate = true;
                         }
                     }
-                    else if (recByts1.Count() == 15 && recByts1[4] == (byte)(iAddressPara >> 8) && recByts1[5] == (byte)iAddressPara && recByts1[6] == (byte)RecSetLaserEncrypthin) //设置激光器加密时间应答
+                    else if (recByts1.Count() == 15 && recByts1[4] == (byte)(iAddressPara >> 8) && recByts1[5] == (byte)iAddressPara && recByts1[6] == (byte)RecSetLaserEncryption) //设置激光器加密时间应答
                     {
                         ushort Check16 = GetCRC(recByts1, 4, recByts1.Count() - 7);
                         if (recByts1[recByts1.Count() - 3] == (byte)(Check16 >> 8) && recByts1[recByts1.Count() - 2] == (byte)Check16)
                         {
                             if (recByts1[10] == 0xAA)
                             {
-                                bSetLaserEncrypthin = true;
+                                bSetLaserEncryption = true;
                             }
                         }
                     }
@@ -892,8 +892,8 @@ namespace CalteNo
                 return;
             }
 
-            byte[] sendBytes = Encoding.UTF7.GetBytes(GetSendComm((ushort)iAddressPara, (byte)SetLaserEncrypthin, key, key.Count()));
-            bSetLaserEncrypthin = false;
+            byte[] sendBytes = Encoding.UTF7.GetBytes(GetSendComm((ushort)iAddressPara, (byte)SetLaserEncryption, key, key.Count()));
+            bSetLaserEncryption = false;
 
             switch (commType)
             {
@@ -918,7 +918,7 @@ namespace CalteNo
             }
             for (int i = 0; i < 20; i++)
             {
-                if (bSetLaserEncrypthin)
+                if (bSetLaserEncryption)
                 {
                     MessageBox.Show(GetMsg("String11"));
                     return;

@@ -41,7 +41,7 @@ namespace CalteNo.Tests
             Assert.Equal(new[] { 2027, 6, 30 }, new[] { form.iLaserLockYear, form.iLaserLockMonth, form.iLaserLockDay });
             Assert.True(form.bReadLaserSN);
             Assert.Equal("20226594", form.sLaserSN);
-            Assert.True(form.bSetLaserEncrypthin);
+            Assert.True(form.bSetLaserEncryption);
         }
 
         [Fact]
