@@ -989,7 +989,7 @@ namespace CalteNo
                 Thread.Sleep(1000);
                 client.Dispose();
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 MessageBox.Show(GetMsg("String15"));
             }
@@ -1901,7 +1901,7 @@ namespace CalteNo
                 }
                 img.Dispose();
             }
-            catch (Exception Exp)
+            catch (Exception)
             {
                 isSuccesed = false;
             }
@@ -1969,7 +1969,7 @@ namespace CalteNo
                 Image img = encoder.Encode(QRString, Encoding.UTF8);
                 pbCode.Image = img;
             }
-            catch (Exception Exp)
+            catch (Exception)
             {
                 isSuccesed = false;
             }
